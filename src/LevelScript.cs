@@ -69,6 +69,7 @@ public class LevelScript : MonoBehaviour
 
     void setLevelDefault()
     {
+        BackToLevel();
     }
 
 
