@@ -159,6 +159,7 @@ public class GameManagerDriftStar : MonoBehaviour
             gameOverPanel.SetActive(true);
 
             rccCanvas.SetActive(false);
+            FindNearestCameraPointGameOver();
 
             // Finishing counts as complete only while time remains.
             if (finishTime != 0)
@@ -196,6 +197,7 @@ public class GameManagerDriftStar : MonoBehaviour
             gameOverPanel.SetActive(true);
 
             rccCanvas.SetActive(false);
+            FindNearestCameraPointGameOver();
             
             // Called every frame once GameOver is set, so a new Complete coroutine starts each
             // frame until the scene changes.
