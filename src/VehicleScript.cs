@@ -79,7 +79,7 @@ public class VehicleScript : MonoBehaviour
 
         Cash.text = prices[vehicleIndex].ToString() + "$";
         levelCash.text = prices[vehicleIndex].ToString() + "$";
-        if (vehicleIndex == 4)
+        if (vehicleIndex == 5)
         {
             Arrows[1].SetActive(true);
             Arrows[0].SetActive(false);
