@@ -186,7 +186,7 @@ public static class Scenes
         manager.rccCamera.AddComponent<AudioListener>();
         manager.gameOverCameraTransform = Obj("GameOverCamera", y: 30);
         manager.gameOverCameraTransform.AddComponent<Camera>();
-        manager.gameOverCameraPoints = new[] { Obj("CameraPoint1", x: -10, y: 5), Obj("CameraPoint2", x: 210, y: 5), Obj("CameraPoint3", x: 410, y: 5) };
+        manager.gameOverCameraPoints = new[] { Obj("CameraPoint1", x: -10, y: 5), Obj("CameraPoint2", x: 150, y: 5), Obj("CameraPoint3", x: 350, y: 5) };
 
         GameObject canvas = Obj("Canvas");
         manager.rccCanvas = Obj("RCCCanvas", canvas);
