@@ -1,5 +1,6 @@
 // The scenes and assets that the engine would load from its own files, built as code: each script's
 // public fields are set as its scene sets them. Art is blank placeholders.
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -9,6 +10,7 @@ using UnityEngine.UI;
 public static class Scenes
 {
     static bool mobile;
+    static List<GameObject> roots = new List<GameObject>();
 
     /// <summary>The assets, and the build list: 0 MainMenu, 1 DriftStage, 2 Splash, 3 Menu, 4 GamePlay, 5 GameOver.</summary>
     public static void Build(bool phone)
@@ -30,12 +32,14 @@ public static class Scenes
         Car("Hatch", Drivetrain.FrontWheel, 4, 12, 5, 40);
         Car("Rally", Drivetrain.AllWheel, 6, 18, 3, 35);
 
-        SceneManager.AddScene("MainMenu", MainMenuScene);
-        SceneManager.AddScene("DriftStage", DriftStageScene);
-        SceneManager.AddScene("Splash", () => Add<Splash>("Splash"));
-        SceneManager.AddScene("Menu", MenuScene);
-        SceneManager.AddScene("GamePlay", GamePlayScene);
-        SceneManager.AddScene("GameOver", GameOverScene);
+        Activate();
+
+        SceneManager.AddScene("MainMenu", Loaded(MainMenuScene));
+        SceneManager.AddScene("DriftStage", Loaded(DriftStageScene));
+        SceneManager.AddScene("Splash", Loaded(() => Add<Splash>("Splash")));
+        SceneManager.AddScene("Menu", Loaded(MenuScene));
+        SceneManager.AddScene("GamePlay", Loaded(GamePlayScene));
+        SceneManager.AddScene("GameOver", Loaded(GameOverScene));
     }
 
     static void Car(string name, Drivetrain drivetrain, float acceleration, float topSpeed, float grip, float steerAngle)
@@ -47,14 +51,25 @@ public static class Scenes
         });
     }
 
+    /// <summary>A new object; one at the root stays inactive until Activate, so that its scripts wake with their fields set.</summary>
     static GameObject Obj(string name, GameObject parent = null, bool active = true, string tag = "Untagged", float x = 0, float y = 0, float z = 0)
     {
         GameObject g = new GameObject(name) { tag = tag };
         if (parent != null) g.transform.SetParent(parent.transform, false);
         g.transform.localPosition = new Vector3(x, y, z);
-        g.SetActive(active);
+        g.SetActive(active && parent != null);
+        if (active && parent == null) roots.Add(g);
         return g;
     }
+
+    /// <summary>Activates the roots built since the last call, as the engine does when it has loaded a scene.</summary>
+    static void Activate()
+    {
+        roots.ForEach(g => g.SetActive(true));
+        roots.Clear();
+    }
+
+    static System.Action Loaded(System.Action build) { return () => { build(); Activate(); }; }
 
     static T Add<T>(string name, GameObject parent = null, bool active = true) where T : Component
     {

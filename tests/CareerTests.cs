@@ -35,8 +35,8 @@ public class CareerTests
         Assert.Equal((0, 1f, true, 2, true, false), (PlayerPrefs.GetInt("Sound"), AudioListener.volume, menu.Soundon.activeSelf, PlayerPrefs.GetInt("Control"), menu.bmove.activeSelf, menu.Steer.activeSelf));
         Play.Run("click MenuScript.Steering", "key escape");
         Assert.Equal((1, true, true), (PlayerPrefs.GetInt("Control"), menu.Steer.activeSelf, menu.exitDialogue.activeSelf));
-        Play.Run("click MenuScript.NotExit");
-        Assert.False(menu.exitDialogue.activeSelf);
+        Play.Run("click MenuScript.NotExit", "click MenuScript.ButtonClick ClickSound");
+        Assert.Equal((false, true), (menu.exitDialogue.activeSelf, Play.Obj("ClickSound").GetComponent<AudioSource>().isPlaying));
         System.IO.TextWriter console = System.Console.Out, printed = new System.IO.StringWriter();
         System.Console.SetOut(printed);
         Play.Run("click MenuScript.RateUs", "click MenuScript.MoreApps");

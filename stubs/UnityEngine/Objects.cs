@@ -60,7 +60,7 @@ namespace UnityEngine
         {
             bool was = activeInHierarchy;
             active = value;
-            if (!was && activeInHierarchy && !Engine.loading) Engine.Wake(this);
+            if (!was && activeInHierarchy) Engine.Wake(this);
             if (was && !activeInHierarchy) Engine.routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
         }
 
@@ -83,7 +83,7 @@ namespace UnityEngine
             foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
                 if (GetComponent(r.type) == null) AddComponent(r.type);
             Component c = Attach((Component)System.Activator.CreateInstance(type, true));
-            if (activeInHierarchy && !Engine.loading) Engine.Awake(c);
+            if (activeInHierarchy) Engine.Awake(c);
             return c;
         }
 
@@ -292,7 +292,6 @@ namespace UnityEngine
         internal static List<GameObject> roots = new List<GameObject>();
         internal static List<Coroutine> routines = new List<Coroutine>();
         internal static List<GameObject> doomed = new List<GameObject>();
-        internal static bool loading;
         internal static int frame;
         internal static double clock;
         static Dictionary<(System.Type, string), MethodInfo> messages = new Dictionary<(System.Type, string), MethodInfo>();
@@ -382,7 +381,7 @@ namespace UnityEngine
             GameObject g = original.Copy();
             g.name += "(Clone)";
             place?.Invoke(g.transform);
-            if (!loading) Wake(g);
+            Wake(g);
             return g;
         }
 

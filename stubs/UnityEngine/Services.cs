@@ -268,10 +268,7 @@ namespace UnityEngine.SceneManagement
             Engine.roots.Clear();
             Engine.routines.Clear();
             active = new Scene { name = scene.name };
-            Engine.loading = true;
-            try { scene.build(); }
-            finally { Engine.loading = false; }
-            foreach (GameObject g in Engine.roots.ToArray()) Engine.Wake(g);
+            scene.build();
             Engine.StartAll();
         }
     }
