@@ -113,6 +113,7 @@ public static class Game
         foreach (GameObject g in Engine.Objects())
         {
             if (g.CompareTag("Player")) lines.Add("car " + g.name + " at " + g.transform.position);
+            else if (g.GetComponent<Camera>() != null) lines.Add("camera " + g.name + " at " + g.transform.position + " looking along " + g.transform.forward);
             else if (g.GetComponent<Text>() is Text t) lines.Add("text " + g.name + ": " + t.text);
             else if (g.GetComponent<Slider>() is Slider s) lines.Add("slider " + g.name + ": " + s.value + " (" + s.minValue + " to " + s.maxValue + ")");
             else if (g.GetComponent<Button>() is Button b) lines.Add("button " + g.name + (b.interactable ? "" : ": not interactable"));
