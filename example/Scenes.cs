@@ -87,9 +87,10 @@ public static class Scenes
         return button;
     }
 
-    static T[] Many<T>(string name, int count, System.Func<string, T> make)
+    /// <summary>Objects named name1, name2 and so on, each made from its name and its index from 0.</summary>
+    static T[] Many<T>(string name, int count, System.Func<string, int, T> make)
     {
-        return Enumerable.Range(1, count).Select(i => make(name + i)).ToArray();
+        return Enumerable.Range(0, count).Select(i => make(name + (i + 1), i)).ToArray();
     }
 
     static void MainMenuScene()
@@ -99,7 +100,7 @@ public static class Scenes
         if (mobile) camera.AddComponent<RotateCamera_Mobile>();
         else camera.AddComponent<RotateCamera>().speed = 5;
         Add<EventSystem>("EventSystem");
-        Add<SmoothRandomPosition>("Floating", null).transform.position = new Vector3(0, 1, 0);
+        Obj("Floating", y: 1).AddComponent<SmoothRandomPosition>();
         GameObject canvas = Obj("Canvas");
         MainMenu menu = Add<MainMenu>("MainMenu");
         menu.fwdIcon = Obj("FWD", canvas);
@@ -164,8 +165,8 @@ public static class Scenes
         garage.Level = level;
         garage.Loading = menu.Loading;
         garage.Arrows = new[] { Obj("RightArrow", menu.Vehicle), Obj("LeftArrow", menu.Vehicle) };
-        garage.Cars = Many("Car", 6, n => Obj(n, menu.Vehicle));
-        garage.specs = Many("Specs", 6, n => Obj(n, menu.Vehicle));
+        garage.Cars = Many("Car", 6, (n, i) => Obj(n, menu.Vehicle));
+        garage.specs = Many("Specs", 6, (n, i) => Obj(n, menu.Vehicle));
         garage.prices = new[] { 0, 1000, 2000, 3000, 4000, 5000 };
         garage.Earning = Add<Text>("Earning", menu.Vehicle);
         garage.Cash = Add<Text>("Price", menu.Vehicle);
@@ -185,8 +186,8 @@ public static class Scenes
         levels.drift = UIButton("Drift", level);
         levels.panelRace = Obj("PanelRace", level);
         levels.panelDrift = Obj("PanelDrift", level);
-        levels.levelButton = Many("RaceLevel", 5, n => UIButton(n, levels.panelRace, false));
-        levels.driftLevelButton = Many("DriftLevel", 5, n => UIButton(n, levels.panelDrift, false));
+        levels.levelButton = Many("RaceLevel", 5, (n, i) => UIButton(n, levels.panelRace, false));
+        levels.driftLevelButton = Many("DriftLevel", 5, (n, i) => UIButton(n, levels.panelDrift, false));
         levels.backToVehicle = Obj("BackToVehicle", level);
         levels.backToLevel = Obj("BackToLevel", level);
     }
@@ -215,10 +216,10 @@ public static class Scenes
         manager.Loading = Obj("Loading", canvas, false);
 
         manager.levelTime = new[] { 60, 70, 80, 90, 100 };
-        manager.spawnpoints = Many("SpawnPoint", 5, n => Obj(n, x: 100 * (n[10] - '1')));
+        manager.spawnpoints = Many("SpawnPoint", 5, (n, i) => Obj(n, x: 100 * i));
         manager.levelsRace = Many("RaceLevel", 5, Level);
         manager.levelsDrift = Many("DriftLevel", 5, Level);
-        System.Func<string, GameObject> player = n =>
+        System.Func<string, int, GameObject> player = (n, i) =>
         {
             GameObject car = Obj(n, null, false, "Player");
             car.AddComponent<Collider>();
@@ -232,9 +233,9 @@ public static class Scenes
         };
         manager.playerCarRace = Many("RaceCar", 6, player);
         manager.playerCarDrift = Many("DriftCar", 6, player);
-        manager.lvlEnemyCars = Many("Enemy", 2, n =>
+        manager.lvlEnemyCars = Many("Enemy", 2, (n, i) =>
         {
-            GameObject car = Obj(n, tag: "Enemy", x: n == "Enemy1" ? -4 : 4);
+            GameObject car = Obj(n, tag: "Enemy", x: i == 0 ? -4 : 4);
             car.AddComponent<Collider>();
             Vehicle(car);
             car.AddComponent<RCC_AICarController>();
@@ -243,9 +244,9 @@ public static class Scenes
     }
 
     /// <summary>A level of the career, 100 apart along x: finish line, NOS pick-up and hurdle.</summary>
-    static GameObject Level(string name)
+    static GameObject Level(string name, int index)
     {
-        GameObject level = Obj(name, null, false, x: 100 * (name[name.Length - 1] - '1'));
+        GameObject level = Obj(name, null, false, x: 100 * index);
         Obj("FinishLine", level, tag: "Finish", z: 200).AddComponent<FinishLine>().gameObject.AddComponent<Collider>();
         Obj("Boost", level, tag: "Boost", z: 60).AddComponent<Collider>();
         HurdleAnimation hurdle = Add<HurdleAnimation>("Hurdle", level);

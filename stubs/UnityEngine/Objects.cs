@@ -61,7 +61,7 @@ namespace UnityEngine
             bool was = activeInHierarchy;
             active = value;
             if (!was && activeInHierarchy) Engine.Wake(this);
-            if (was && !activeInHierarchy) Engine.routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
+            if (was && !activeInHierarchy) Engine.StopInactiveRoutines();
         }
 
         public bool CompareTag(string value) { return tag == value; }
@@ -320,7 +320,7 @@ namespace UnityEngine
             Broadcast("LateUpdate");
             foreach (GameObject g in doomed) g.Detach();
             doomed.Clear();
-            routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
+            StopInactiveRoutines();
             SceneManagement.SceneManager.Apply();
             Input.EndFrame();
         }
@@ -343,6 +343,12 @@ namespace UnityEngine
             Application.quit = false;
             Input.SetButton(false);
             Input.EndFrame();
+        }
+
+        /// <summary>Coroutines end with their object's deactivation or destruction.</summary>
+        internal static void StopInactiveRoutines()
+        {
+            routines.RemoveAll(r => !r.owner.gameObject.activeInHierarchy);
         }
 
         internal static void StartAll()
