@@ -47,11 +47,15 @@ public class FinishLine : MonoBehaviour {
             GameManagerDriftStar.instance.playerFinished.text = "You Finished " + GameManagerDriftStar.instance.playerRaceRank + d1 + " !!!";
 
 
-            // Race mode unlocks the next level only on a first-place finish.
+            // Race mode unlocks the next level only on a first-place finish of the highest unlocked
+            // level, so replaying older levels does not skip ahead.
             if (GameManagerDriftStar.instance.playerRaceRank == 1 && PlayerPrefs.GetString("GamePlay")=="Race")
             {
 
-                PlayerPrefs.SetInt("UnlockedLevelRace", (PlayerPrefs.GetInt("UnlockedLevelRace") + 1));
+                if (PlayerPrefs.GetInt("UnlockedLevelRace") == PlayerPrefs.GetInt("Level"))
+                {
+                    PlayerPrefs.SetInt("UnlockedLevelRace", (PlayerPrefs.GetInt("UnlockedLevelRace") + 1));
+                }
 
             }
             else if (PlayerPrefs.GetString("GamePlay") == "Drift")
@@ -79,18 +83,18 @@ public class FinishLine : MonoBehaviour {
 
             // The enemy keeps driving for one second after crossing before its AI and controls are
             // disabled.
-            StartCoroutine(Wait());
+            StartCoroutine(Wait(clone));
         }
 
     }
 
-    IEnumerator Wait()
+    IEnumerator Wait(GameObject enemy)
     {
         yield return new WaitForSeconds(1.0f);
 
-        clone.gameObject.GetComponentInParent<RCC_AICarController>().enabled = false;
+        enemy.gameObject.GetComponentInParent<RCC_AICarController>().enabled = false;
 
-        clone.gameObject.GetComponentInParent<RCC_CarControllerV3>().canControl = false;
+        enemy.gameObject.GetComponentInParent<RCC_CarControllerV3>().canControl = false;
     }
 
 }

@@ -284,6 +284,8 @@ public class GameManagerDriftStar : MonoBehaviour
         yield return new WaitForSeconds(3);
 
 
+        // The slow motion ends with the level, so the next scenes run at normal speed.
+        Time.timeScale = 1;
         SceneManager.LoadScene("GameOver");
     }
 
@@ -392,8 +394,7 @@ public class GameManagerDriftStar : MonoBehaviour
     void StartInitializer()
     {
         AdsController.instance.ShowBannerTC();
-        // The scene may open after a pause or the end-of-level slow motion, which leave timeScale
-        // below 1.
+        // The scene may open after a pause, which leaves timeScale below 1.
         if (Time.timeScale < 1)
         {
             Time.timeScale = 1;

@@ -21,6 +21,9 @@ public class PlayerCar : MonoBehaviour
     //Getting time
     private float time;
 
+    //Set while Wait runs for the current boost
+    private bool nosWaiting;
+
     // Use this for initialization
     void Start()
     {
@@ -65,9 +68,10 @@ public class PlayerCar : MonoBehaviour
             }
         }
         
-        if (GameManagerDriftStar.instance.isNos)
+        if (GameManagerDriftStar.instance.isNos && !nosWaiting)
         {
-            // Wait clears isNos and turns the boost off 5 seconds later.
+            // Wait clears isNos and turns the boost off 5 seconds later; one runs per boost.
+            nosWaiting = true;
             StartCoroutine(Wait());
         }
     }
@@ -77,6 +81,7 @@ public class PlayerCar : MonoBehaviour
         nOS.SetActive(false);
         rcc.NOSSound.Stop();
         GameManagerDriftStar.instance.isNos = false;
+        nosWaiting = false;
     }
 
     void OnTriggerEnter(Collider coll)

@@ -32,9 +32,9 @@ public class SmoothRandomPosition : MonoBehaviour {
 			offset = ofstemp;
 			mag = ofstemp.magnitude;
 			spd = speed * mag;
-			// Time until the next target is the inverse of the speed. With speed 0.5 and a 0.2
-			// offset, spd is 0.1 and the wait is 10 seconds.
-			time = 1/spd;
+			// Time until the next target is the inverse of the speed, the same for each jump: with
+			// speed 0.5 the wait is 2 seconds.
+			time = 1/speed;
 		}
 
 		transform.position = Vector3.Slerp(transform.position, position + offset, Time.deltaTime * spd);

@@ -21,6 +21,7 @@ public class VehicleScript : MonoBehaviour
         PlayerPrefs.SetInt("SlectedVehicle", 1);
         // Arrows[1] is kept hidden whenever index 0 is shown.
         Arrows[1].SetActive(false);
+        Arrows[0].SetActive(true);
         Deactivateall();
         Earning.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
         levelEar.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
@@ -30,6 +31,7 @@ public class VehicleScript : MonoBehaviour
         // Key "car" + index: 1 means owned and 0, the default, means locked. Car 0 is always
         // owned.
         PlayerPrefs.SetInt("car" + vehicleIndex, 1);
+        CheckLocks();
     }
 
     void Deactivateall()
@@ -139,6 +141,7 @@ public class VehicleScript : MonoBehaviour
             PlayerPrefs.SetInt("TotalEarning", PlayerPrefs.GetInt("TotalEarning") - prices[vehicleIndex]);
             PlayerPrefs.SetInt("car" + vehicleIndex, 1);
             Earning.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
+            levelEar.text = PlayerPrefs.GetInt("TotalEarning").ToString() + "$";
             buyButton.SetActive(false);
             lockedImage.SetActive(false);
         }

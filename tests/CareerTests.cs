@@ -119,11 +119,13 @@ public class CareerTests
     public void J14_FinishRanksThePlayerAndStopsEnemiesASecondAfter()
     {
         StartLevel("Race", 1, 1, "UnlockedLevelRace=1");
-        Play.Run("wait 3", "enter Finish Enemy1", "wait 0.9");
+        Play.Run("wait 3", "enter Finish Enemy1", "wait 0.5", "enter Finish Enemy2", "wait 0.4");
         Assert.True(Play.Obj("Enemy1").GetComponent<RCC_AICarController>().enabled);
-        Play.Run("wait 0.2", "enter Finish");
-        Assert.Equal((false, false), (Play.Obj("Enemy1").GetComponent<RCC_AICarController>().enabled, Vehicle("Enemy1").canControl));
-        Assert.Equal(("You Finished 2nd !!!", 1), (Play.Text("Finished"), PlayerPrefs.GetInt("UnlockedLevelRace")));
+        Play.Run("wait 0.2");
+        Assert.Equal((false, false, true), (Play.Obj("Enemy1").GetComponent<RCC_AICarController>().enabled, Vehicle("Enemy1").canControl, Play.Obj("Enemy2").GetComponent<RCC_AICarController>().enabled));
+        Play.Run("wait 0.5", "enter Finish");
+        Assert.Equal((false, false), (Play.Obj("Enemy2").GetComponent<RCC_AICarController>().enabled, Vehicle("Enemy2").canControl));
+        Assert.Equal(("You Finished 3rd !!!", 1), (Play.Text("Finished"), PlayerPrefs.GetInt("UnlockedLevelRace")));
         Play.Run("wait 6.5");
         Assert.Equal(("GameOver", "Completed"), (Play.Scene, PlayerPrefs.GetString("GameOver")));
     }
@@ -143,6 +145,8 @@ public class CareerTests
         Assert.NotNull(Play.Obj("NOS"));
         Play.Run("wait 0.2");
         Assert.Equal((null, false), (Play.Obj("NOS"), Level.isNos));
+        Play.Run("enter Boost", "click GameManagerDriftStar.IS_NOS", "wait 4.9");
+        Assert.NotNull(Play.Obj("NOS"));
     }
 
     [Fact]
@@ -205,11 +209,14 @@ public class CareerTests
     }
 
     [Fact]
-    public void RaceWinUnlocksTheNextLevelAndDriftOnlyFromTheHighest()
+    public void RaceWinAndDriftFinishUnlockOnlyFromTheHighestLevel()
     {
         StartLevel("Race", 1, 1, "UnlockedLevelRace=1");
         Play.Run("enter Finish", "enter Finish Enemy1");
         Assert.Equal(("You Finished 1st !!!", 2), (Play.Text("Finished"), PlayerPrefs.GetInt("UnlockedLevelRace")));
+        StartLevel("Race", 1, 1, "UnlockedLevelRace=3");
+        Play.Run("enter Finish");
+        Assert.Equal(3, PlayerPrefs.GetInt("UnlockedLevelRace"));
         StartLevel("Drift", 1, 1, "UnlockedLevelDrift=3");
         Play.Run("enter Finish");
         Assert.Equal(("Finished!!!", 3), (Play.Text("Finished"), PlayerPrefs.GetInt("UnlockedLevelDrift")));
