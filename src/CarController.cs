@@ -74,7 +74,7 @@ public class CarController : MonoBehaviour {
 
 	void InstantiateCarModel()
 	{
-		car = Instantiate(carInfo.carBody, trans.position, trans.rotation) as GameObject;
+		car = Instantiate(carInfo.carBody, trans.position, trans.rotation);
 		car.transform.SetParent(trans, false);
 	}
 

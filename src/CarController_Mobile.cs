@@ -68,7 +68,7 @@ public class CarController_Mobile : MonoBehaviour {
 
     private void InstantiateCarModel()
     {
-        car = Instantiate(carInfo.carBody, trans.position, trans.rotation) as GameObject;
+        car = Instantiate(carInfo.carBody, trans.position, trans.rotation);
         car.transform.SetParent(trans, false);
     }
 
@@ -90,13 +90,13 @@ public class CarController_Mobile : MonoBehaviour {
 
     private void SetupWheels()
     {
-        visualWheels[0] = ((GameObject)Instantiate(carInfo.wheelPrefab, FLWheel.position, FLWheel.rotation)).transform;
+        visualWheels[0] = Instantiate(carInfo.wheelPrefab, FLWheel.position, FLWheel.rotation).transform;
         visualWheels[0].transform.parent = FLWheel;
-        visualWheels[1] = ((GameObject)Instantiate(carInfo.wheelPrefab, RLWheel.position, RLWheel.rotation)).transform;
+        visualWheels[1] = Instantiate(carInfo.wheelPrefab, RLWheel.position, RLWheel.rotation).transform;
         visualWheels[1].transform.parent = RLWheel;
-        visualWheels[2] = ((GameObject)Instantiate(carInfo.wheelPrefab, FRWheel.position, FRWheel.rotation)).transform;
+        visualWheels[2] = Instantiate(carInfo.wheelPrefab, FRWheel.position, FRWheel.rotation).transform;
         visualWheels[2].transform.parent = FRWheel;
-        visualWheels[3] = ((GameObject)Instantiate(carInfo.wheelPrefab, RRWheel.position, RRWheel.rotation)).transform;
+        visualWheels[3] = Instantiate(carInfo.wheelPrefab, RRWheel.position, RRWheel.rotation).transform;
         visualWheels[3].transform.parent = RRWheel;
     }
 
@@ -121,7 +121,7 @@ public class CarController_Mobile : MonoBehaviour {
                 }
                 else
                 {
-                    steerDirection *= (-1);
+                    steerDirection *= -1;
                 }
                 targetBodyRotation = Quaternion.LookRotation(nextDirection + currDirection * steerDirection, Vector3.up);
                 targetFLRotation = Quaternion.LookRotation(nextDirection, trans.up);
@@ -224,7 +224,7 @@ public class CarController_Mobile : MonoBehaviour {
             for (int i = 2; i < 4; i++)
             {
                 // Right wheels are mirrored, so they spin the other way to roll forward.
-                visualWheels[i].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * (-1), Space.Self);
+                visualWheels[i].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * -1, Space.Self);
             }
         }
         else if (state == CarState.Drifting)
@@ -234,12 +234,12 @@ public class CarController_Mobile : MonoBehaviour {
             if (carInfo.drivetrain != Drivetrain.FrontWheel)
             {
                 visualWheels[1].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime, Space.Self);
-                visualWheels[3].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * (-1), Space.Self);
+                visualWheels[3].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * -1, Space.Self);
             }
             if (carInfo.drivetrain != Drivetrain.RearWheel)
             {
                 visualWheels[0].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime, Space.Self);
-                visualWheels[2].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * (-1), Space.Self);
+                visualWheels[2].Rotate(Vector3.right * currentSpeed * 180 * Time.deltaTime * -1, Space.Self);
             }
         }
     }

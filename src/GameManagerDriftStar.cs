@@ -255,7 +255,7 @@ public class GameManagerDriftStar : MonoBehaviour
     {
 
         // Half-speed slow motion during the three-second wait before the GameOver scene loads.
-        Time.timeScale = (0.5f);
+        Time.timeScale = 0.5f;
         PlayerPrefs.SetString("GameOver", "Completed");
         PlayerPrefs.SetInt("Time", (int)time);
 
@@ -267,7 +267,7 @@ public class GameManagerDriftStar : MonoBehaviour
     public void LevelFailed()
     {//time is down
 
-        Time.timeScale = (0.5f);
+        Time.timeScale = 0.5f;
         PlayerPrefs.SetString("GameOver", "TimeUp");
         PlayerPrefs.SetInt("Time", finishTime);
 
@@ -314,7 +314,7 @@ public class GameManagerDriftStar : MonoBehaviour
 
 
         // A tiny timeScale almost freezes the game without reaching zero.
-        Time.timeScale = (0.0003f);
+        Time.timeScale = 0.0003f;
 
         UnityAdsHelper.ShowAd();
     }
@@ -551,9 +551,9 @@ public class GameManagerDriftStar : MonoBehaviour
 
             // In drift mode the player car's physics are set to a mass of 1000 with no linear or
             // angular drag.
-            selectedcar.GetComponent<Rigidbody>().mass = (1000);
-            selectedcar.GetComponent<Rigidbody>().drag = (0);
-            selectedcar.GetComponent<Rigidbody>().angularDrag = (0);
+            selectedcar.GetComponent<Rigidbody>().mass = 1000;
+            selectedcar.GetComponent<Rigidbody>().drag = 0;
+            selectedcar.GetComponent<Rigidbody>().angularDrag = 0;
         }
         else if (PlayerPrefs.GetString("GamePlay") == "Race")
         {
@@ -561,8 +561,8 @@ public class GameManagerDriftStar : MonoBehaviour
             SelectedCarRace();
             SetLevelsRace(levelNum - 1);
             RCC_Settings.instance.behaviorType = RCC_Settings.BehaviorType.Racing;
-            selectedcar.GetComponent<RCC_CarControllerV3>().steerAngle = (35.0f);
-            selectedcar.GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = (25.0f);
+            selectedcar.GetComponent<RCC_CarControllerV3>().steerAngle = 35.0f;
+            selectedcar.GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = 25.0f;
             // Race cars start disabled and are enabled in Wait_Before_Start after the countdown.
             selectedcar.GetComponent<RCC_CarControllerV3>().enabled = false;
 
@@ -570,8 +570,8 @@ public class GameManagerDriftStar : MonoBehaviour
             for (int i = 0; i < lvlEnemyCars.Length; i++)
             {
 
-                lvlEnemyCars[i].GetComponent<RCC_CarControllerV3>().steerAngle = (40.0f);
-                lvlEnemyCars[i].GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = (25.0f);
+                lvlEnemyCars[i].GetComponent<RCC_CarControllerV3>().steerAngle = 40.0f;
+                lvlEnemyCars[i].GetComponent<RCC_CarControllerV3>().highspeedsteerAngle = 25.0f;
                 lvlEnemyCars[i].GetComponent<RCC_AICarController>().enabled = false;
 
 

@@ -160,7 +160,7 @@ public class MainMenu : MonoBehaviour {
 	void LoadCarModel(CarInfo info)
 	{
 		// Preview copies of the car are built with wheels and start hidden; ShowCar reveals one.
-		GameObject g = Instantiate(info.carBody) as GameObject;
+		GameObject g = Instantiate(info.carBody);
 		Transform t = g.transform.FindChild("FLWheel");
 		Instantiate (info.wheelPrefab, t.position, t.rotation).transform.SetParent(t);
 		t = g.transform.FindChild("FRWheel");

@@ -87,7 +87,7 @@ public class TrackGenerator : MonoBehaviour {
         straightPool = new List<GameObject>(maxRowLength);
         for (int i = 0; i < maxRowLength; i++)
         {
-            GameObject instance = Instantiate(straight[Random.Range(0, straight.Length)]) as GameObject;
+            GameObject instance = Instantiate(straight[Random.Range(0, straight.Length)]);
             instance.SetActive(false);
             straightPool.Add(instance);
         }
@@ -131,7 +131,7 @@ public class TrackGenerator : MonoBehaviour {
             }
             else
             {
-                GameObject instance = Instantiate(leftCorner) as GameObject;
+                GameObject instance = Instantiate(leftCorner);
                 instance.SetActive(false);
                 newRow.cornerPart = instance;
             }
@@ -157,7 +157,7 @@ public class TrackGenerator : MonoBehaviour {
             straightPool.Clear();
             for (int i = 0; i < number; i++)
             {
-                GameObject instance = Instantiate(straight[Random.Range(0, straight.Length)]) as GameObject;
+                GameObject instance = Instantiate(straight[Random.Range(0, straight.Length)]);
                 instance.SetActive(false);
                 newRow.activeParts.Add(instance);
             }
