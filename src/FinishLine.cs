@@ -3,9 +3,6 @@ using System.Collections;
 
 public class FinishLine : MonoBehaviour {
 
-    private GameObject clone;
-    
-
     void OnTriggerEnter(Collider coll)
     {
         // Only the player's first crossing counts; isPlayerFirst stays true afterward and also
@@ -78,12 +75,11 @@ public class FinishLine : MonoBehaviour {
         if (coll.gameObject.tag == "Enemy" && GameManagerDriftStar.instance.isPlayerFirst == false)
         {
 
-            clone = coll.gameObject;
             GameManagerDriftStar.instance.playerRaceRank = GameManagerDriftStar.instance.playerRaceRank + 1;
 
             // The enemy keeps driving for one second after crossing before its AI and controls are
             // disabled.
-            StartCoroutine(Wait(clone));
+            StartCoroutine(Wait(coll.gameObject));
         }
 
     }
@@ -92,9 +88,9 @@ public class FinishLine : MonoBehaviour {
     {
         yield return new WaitForSeconds(1.0f);
 
-        enemy.gameObject.GetComponentInParent<RCC_AICarController>().enabled = false;
+        enemy.GetComponentInParent<RCC_AICarController>().enabled = false;
 
-        enemy.gameObject.GetComponentInParent<RCC_CarControllerV3>().canControl = false;
+        enemy.GetComponentInParent<RCC_CarControllerV3>().canControl = false;
     }
 
 }

@@ -178,8 +178,7 @@ public class MainMenu : MonoBehaviour {
 	{
 		// Stored as folder plus asset name so CarController can pass it straight to
 		// Resources.Load.
-		string carIndex = carsDataFolder + cars[currentCar].name;
-		PlayerPrefs.SetString("SelectedCar", carIndex);
+		PlayerPrefs.SetString("SelectedCar", carsDataFolder + cars[currentCar].name);
 
 		SceneManager.LoadScene(sceneName);
 	}

@@ -28,9 +28,8 @@ public class SmoothRandomPosition : MonoBehaviour {
 
 		if(time <= 0)
 		{
-			Vector3 ofstemp = Random.insideUnitSphere * range;
-			offset = ofstemp;
-			mag = ofstemp.magnitude;
+			offset = Random.insideUnitSphere * range;
+			mag = offset.magnitude;
 			spd = speed * mag;
 			// Time until the next target is the inverse of the speed, the same for each jump: with
 			// speed 0.5 the wait is 2 seconds.

@@ -67,8 +67,7 @@ public class TrackGenerator : MonoBehaviour {
         // Random.Range with ints excludes the upper bound, so this gives 0 or 1, mapped to -1 or
         // +1: a 90 degree turn left or right every row.
         float result = Random.Range(0, 2) * 2 - 1;
-        Vector3 nextDirection = Quaternion.AngleAxis(90 * result, Vector3.up) * lastDirection;
-        return nextDirection;
+        return Quaternion.AngleAxis(90 * result, Vector3.up) * lastDirection;
     }
 
     private void UpdateDirections()
@@ -143,8 +142,7 @@ public class TrackGenerator : MonoBehaviour {
             newRow.activeParts = new List<GameObject>(rowLength);
             for (int i = 0; i < rowLength; i++)
             {
-                GameObject temp = straightPool[i];
-                newRow.activeParts.Add(temp);
+                newRow.activeParts.Add(straightPool[i]);
             }
             straightPool.RemoveRange(0, rowLength);
         }
@@ -221,9 +219,8 @@ class Row
     }
 
     //size is a track tile size (dimention)
-    public Vector3 PlaceRow(Vector3 _currPos, float size, bool right)
+    public Vector3 PlaceRow(Vector3 currPos, float size, bool right)
     {
-        Vector3 currPos = _currPos;
         Quaternion rotation = Quaternion.LookRotation(currDir, Vector3.up);
 
         //setting effect tiles
