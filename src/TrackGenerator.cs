@@ -113,10 +113,10 @@ public class TrackGenerator : MonoBehaviour {
     private void GenerateNextRow(Vector3 currDirection, Vector3 nextDirection)
     {
         // For two perpendicular unit directions the cross product y is +1 or -1; a negative value
-        // means a right turn. It is 0 only if both directions match, in which case no corner is
+        // means a left turn. It is 0 only if both directions match, in which case no corner is
         // taken.
         float angle = Vector3.Cross(currDirection, nextDirection).y;
-        bool right = (Mathf.Sign(angle) < 0);
+        bool left = (Mathf.Sign(angle) < 0);
         Row newRow = new Row();
         newRow.currDir = currDirection;
         newRow.nextDir = nextDirection;
@@ -162,7 +162,7 @@ public class TrackGenerator : MonoBehaviour {
         }
         // The returned position is the corner's position, which becomes the start point for the
         // next row.
-        currentPos = newRow.PlaceRow(currentPos, tileSize, right);
+        currentPos = newRow.PlaceRow(currentPos, tileSize, left);
         rows.Add(newRow);
     }
 
@@ -219,7 +219,7 @@ class Row
     }
 
     //size is a track tile size (dimention)
-    public Vector3 PlaceRow(Vector3 currPos, float size, bool right)
+    public Vector3 PlaceRow(Vector3 currPos, float size, bool left)
     {
         Quaternion rotation = Quaternion.LookRotation(currDir, Vector3.up);
 
@@ -236,7 +236,7 @@ class Row
         if (cornerPart != null)
         {
             // The corner prefab turns left; a negative x scale mirrors it into a right turn.
-            cornerPart.transform.localScale = new Vector3(right ? 1 : -1, cornerPart.transform.localScale.y, cornerPart.transform.localScale.z);
+            cornerPart.transform.localScale = new Vector3(left ? 1 : -1, cornerPart.transform.localScale.y, cornerPart.transform.localScale.z);
             cornerPart.transform.position = currPos;
             cornerPart.transform.rotation = Quaternion.LookRotation(currDir, Vector3.up);
             cornerPart.SetActive(true);
