@@ -14,34 +14,34 @@ public class FinishLine : MonoBehaviour {
             // each of them added one.
             GameManagerDriftStar.instance.playerRaceRank = GameManagerDriftStar.instance.playerRaceRank + 1;
 
-            string d1 = string.Empty;
+            string suffix = string.Empty;
             if (GameManagerDriftStar.instance.playerRaceRank == 1)
             {
 
-                d1 = "st";
+                suffix = "st";
 
             }
             else if (GameManagerDriftStar.instance.playerRaceRank == 2)
             {
 
-                d1 = "nd";
+                suffix = "nd";
 
 
             }
             else if (GameManagerDriftStar.instance.playerRaceRank == 3)
             {
 
-                d1 = "rd";
+                suffix = "rd";
 
             }
             else
             {
 
-                d1 = "th";
+                suffix = "th";
 
             }
 
-            GameManagerDriftStar.instance.playerFinished.text = "You Finished " + GameManagerDriftStar.instance.playerRaceRank + d1 + " !!!";
+            GameManagerDriftStar.instance.playerFinished.text = "You Finished " + GameManagerDriftStar.instance.playerRaceRank + suffix + " !!!";
 
 
             // Race mode unlocks the next level only on a first-place finish of the highest unlocked

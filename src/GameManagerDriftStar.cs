@@ -98,7 +98,7 @@ public class GameManagerDriftStar : MonoBehaviour
         {
 
 
-            if (hasStarted && hasStarted)
+            if (hasStarted)
             {
 
                 GamePlayRace();
@@ -428,9 +428,9 @@ public class GameManagerDriftStar : MonoBehaviour
 
     void SelectedCarRace()
     {
-        int slect = PlayerPrefs.GetInt("SlectedVehicle");
+        int selectedVehicle = PlayerPrefs.GetInt("SlectedVehicle");
 
-        selectedcar = playerCarRace[slect - 1];
+        selectedcar = playerCarRace[selectedVehicle - 1];
         selectedcar.SetActive(true);
 
         selectedcar.transform.position = spawnpoints[PlayerPrefs.GetInt("Level") - 1].transform.position;
@@ -441,9 +441,9 @@ public class GameManagerDriftStar : MonoBehaviour
 
     void SelectedCarDrift()
     {
-        int slect = PlayerPrefs.GetInt("SlectedVehicle");
+        int selectedVehicle = PlayerPrefs.GetInt("SlectedVehicle");
 
-        selectedcar = playerCarDrift[slect - 1];
+        selectedcar = playerCarDrift[selectedVehicle - 1];
         selectedcar.SetActive(true);
 
         selectedcar.transform.position = spawnpoints[PlayerPrefs.GetInt("Level") - 1].transform.position;

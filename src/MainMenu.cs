@@ -140,19 +140,19 @@ public class MainMenu : MonoBehaviour {
 	void LoadAllCars()
 	{
 		//load all cars cardata objects of carsdata folder
-		Object[] temp = Resources.LoadAll(carsDataFolder, typeof(CarInfo));
+		Object[] carsData = Resources.LoadAll(carsDataFolder, typeof(CarInfo));
 
 		//check if array is empty
-		if(temp == null)
+		if(carsData == null)
 		{
 			Debug.Log("Could not load any cars");
 			return;
 		}
 	
 		//convert generic objects to specific type objects
-		for (int i = 0; i < temp.Length; i++) {
+		for (int i = 0; i < carsData.Length; i++) {
 			// Assumes every loaded object is a CarInfo. cars and carModels stay index-aligned.
-			cars.Add(temp[i] as CarInfo);
+			cars.Add(carsData[i] as CarInfo);
 			LoadCarModel(cars[i]);
 		}
 	}

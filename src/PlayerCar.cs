@@ -58,7 +58,7 @@ public class PlayerCar : MonoBehaviour
             filledImage.fillAmount = 0;
             driftText.text = string.Empty;
 
-            filledImage.transform.rotation = Quaternion.Euler(0, 0, 0);
+            filledImage.transform.rotation = Quaternion.identity;
 
             // Breaks shorter than 0.5 seconds keep the chain and its points.
             if (time > 0.5f)
